@@ -108,6 +108,7 @@ public class GameController : MonoBehaviour
         {
             Debug.Log("GameOver");
             //GameOver
+            gameState = GameState.Menu;
             UIController.instance.GoToMainMenu();
             LevelController.instance.LoadCurrentLevel();
             AdManager.instance.showAd();
