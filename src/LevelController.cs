@@ -68,9 +68,9 @@ public class LevelController : MonoBehaviour
         if (cLevel == null) return 0;
 
         // Only direct children carrying TargetBall are counted; nested targets are not.
-        int chlidCount = cLevel.transform.childCount;
+        int childCount = cLevel.transform.childCount;
         int count = 0;
-        for (int i = 0; i < chlidCount; i++)
+        for (int i = 0; i < childCount; i++)
         {
             if(cLevel.transform.GetChild(i).GetComponent<TargetBall>() != null)
             {
