@@ -75,8 +75,7 @@ public class BallController : MonoBehaviour
 
             // Arrow length is capped at 2 and held at a minimum of 0.3 so it stays visible on a
             // tiny drag, e.g. a drag of 0.1 still shows at 0.3.
-            float x = Mathf.Min(clickDir.magnitude, 2);
-            float power = Mathf.Clamp(x, 0.3f, 2);
+            float power = Mathf.Clamp(clickDir.magnitude, 0.3f, 2);
 
             // The angle is measured from Vector2.down in the (z, x) plane so the arrow's Y
             // rotation follows the remapped drag.
@@ -104,11 +103,11 @@ public class BallController : MonoBehaviour
 
             // Shot strength is the drag length capped at 2, then doubled, so force scales from
             // about 0.4 to 4 times the force field.
-            float x = Mathf.Min(clickDir.magnitude, 2) * 2;
+            float power = Mathf.Min(clickDir.magnitude, 2) * 2;
 
             // The ball must leave kinematic mode before AddForce, or the force has no effect.
             _rigidbody.isKinematic = false;
-            _rigidbody.AddForce(clickDir.normalized * x * force);
+            _rigidbody.AddForce(clickDir.normalized * power * force);
 
             GameController.instance.BallShoot();
             canShoot = false;
