@@ -1,8 +1,5 @@
 namespace GameAnalyticsSDK
 {
-    /// <summary>
-    /// Each enum member's explicit number is its value, with Undefined always set to 0.
-    /// </summary>
     public enum GAErrorSeverity
     {
         Undefined = 0,
